@@ -20,7 +20,7 @@ namespace DalbeMex.RSS
 		{
 			string ret = "";
 
-			string location = Assembly.GetExecutingAssembly().GetName().CodeBase;
+			string location = new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath;
 
 			location = System.IO.Path.GetDirectoryName(location);
 			if(!location.EndsWith(@"\"))

@@ -231,3 +231,33 @@ namespace RSSReader.Classes
 	}
 
 }
+
+namespace RSSReader.Classes
+{
+	/// <summary>
+	/// The date filters of the article list, stored as the Filter key's "Day" value.
+	/// </summary>
+	public sealed class FilterType
+	{
+		public const int All = -1;
+		public const int Today = 0;
+		public const int Past24Hours = 1;
+		public const int PastWeek = 7;
+		public const int PastMonth = 31;
+	}
+
+	/// <summary>
+	/// How the article list opens an article.
+	/// </summary>
+	public enum ActivationMode
+	{
+		/// <summary>
+		/// A tap on an article opens it.
+		/// </summary>
+		TapMode = 0,
+		/// <summary>
+		/// Highlighting an article previews it; activating it opens it.
+		/// </summary>
+		NavigationMode = 1
+	}
+}
