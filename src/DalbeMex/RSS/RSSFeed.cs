@@ -171,7 +171,14 @@ namespace DalbeMex.RSS
 
 			foreach (RssItem item in this.Items)
 			{
-				RssItem newItem = item;
+				RssItem newItem = new RssItem();
+				newItem.Title = item.Title;
+				newItem.Link = item.Link;
+				newItem.Author = item.Author;
+				newItem.Comments = item.Comments;
+				newItem.Pubdate = item.Pubdate;
+				newItem.dtPubdate = item.dtPubdate;
+				newItem.Guid = item.Guid;
 				//Calculate the new description
 				string plainText = RemoveTags(item.Description);
 				newItem.Description = plainText.Substring(0,plainText.Length >= 200 ? 200 : plainText.Length) + "...";

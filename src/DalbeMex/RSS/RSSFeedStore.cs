@@ -44,14 +44,28 @@ namespace DalbeMex.RSS
 			return "file://" + fileLocation;
 		}
 
+		/// <summary>
+		/// Writes the xml document to the file stored for the key. A missing file is
+		/// created only when CreateIfNew is true.
+		/// </summary>
 		public static void SetRSSData(string Key, string RSSXMLDocument, bool CreateIfNew)
 		{
+			ValidateKey(Key);
 
+			FileStream stream = new FileStream(GetRootLocation() + Key + ".xml", CreateIfNew ? FileMode.Create : FileMode.Truncate, FileAccess.Write);
+			StreamWriter writer = new StreamWriter(stream);
+			writer.Write(RSSXMLDocument);
+			writer.Close();
 		}
 	
+		/// <summary>
+		/// Deletes the file stored for the key.
+		/// </summary>
 		public static void DeleteRSSData(string Key)
 		{
+			ValidateKey(Key);
 
+			File.Delete(GetRootLocation() + Key + ".xml");
 		}
 
 		/// <summary>
@@ -63,9 +77,16 @@ namespace DalbeMex.RSS
 			return Seed.Replace('.', '_').Replace('\\', '_');
 		}
 		
+		/// <summary>
+		/// Throws an ArgumentException unless the key is one that CreateKey makes: not empty,
+		/// and without periods or backslashes.
+		/// </summary>
 		public static void ValidateKey(string Key)
 		{
-			
+			if(Key == null || Key == "" || Key.IndexOf('.') > -1 || Key.IndexOf('\\') > -1)
+			{
+				throw new ArgumentException("Invalid key: " + Key, "Key");
+			}
 		}
 	}
 }

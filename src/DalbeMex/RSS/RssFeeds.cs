@@ -17,6 +17,11 @@ namespace DalbeMex.RSS
 		//-------------------------------------------------------------------------
 		public void LoadFeeds()
 		{
+			for(int i = 0; i < Count; i++)
+			{
+				RssFeed feed = getItem(i);
+				List[i] = LoadFeedFromFile(RSSFeedStore.GetRootLocation() + feed.Key + ".xml", feed.FeedName, feed.URL, feed.Key);
+			}
 		} 
 
 		/// <summary>

@@ -156,7 +156,6 @@ namespace RSSReader.Forms
 			this.MinimizeBox = false;
 			this.Text = "RSSToGo";
 			this.Load += new System.EventHandler(this.FeedProperties_Load);
-			this.Activated += new System.EventHandler(this.FeedProperties_Activated);
 
 		}
 
@@ -194,11 +193,10 @@ namespace RSSReader.Forms
 			Close();
 		}
 
-		private void FeedProperties_Activated(object sender, System.EventArgs e)
+		private void ShowFeedFields()
 		{
-			// Activated fires each time the dialog regains focus, so these two lines put the
-			// fields back to the stored values and drop any unsaved edits. Callers must set both
-			// fields before showing the dialog.
+			// Runs once, when the dialog opens, so what the user types stays. Callers must set
+			// both fields before showing the dialog.
 			this.txtFeedName.Text = m_strFeedName;
 			this.txtFeedURL.Text = m_strFeedURL;
 
@@ -216,6 +214,7 @@ namespace RSSReader.Forms
 
 		private void FeedProperties_Load(object sender, System.EventArgs e)
 		{
+			ShowFeedFields();
 			txtFeedName.Focus();
 		}
 

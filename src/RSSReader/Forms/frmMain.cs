@@ -526,7 +526,7 @@ namespace RSSReader.Forms
 			DialogResult result = r.ShowDialog();
 
 			// If a feed was added, update the news readers interface with the new feed info.
-			if(result == DialogResult.Yes)
+			if(result == DialogResult.OK)
 			{
 				RSSReader.Classes.FeedDef f = new RSSReader.Classes.FeedDef();
 				f.FeedName = r.m_strFeedName;
@@ -549,7 +549,7 @@ namespace RSSReader.Forms
 			DialogResult result = r.ShowDialog();
 
 			// If the feed edits were accepted, update the news reader's interface to reflect the new changes.
-			if(result == DialogResult.Yes)
+			if(result == DialogResult.OK)
 			{
 				((RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[FeedID]).FeedName = r.m_strFeedName;
 				((RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[FeedID]).FeedURL = r.m_strFeedURL;
@@ -1102,12 +1102,12 @@ namespace RSSReader.Forms
 		private void SizeForm()
 		{
 			// Sizes the form controls on resize.
-			this.cboFeeds.Width = this.Size.Width;
-			this.txtStatus.Width = this.Size.Width;
-			this.txtStatus.Top = this.Size.Height - this.txtStatus.Height;
-			this.txtTooltip.Height = System.Convert.ToInt32(System.Convert.ToDouble(this.Size.Height) * 0.194);
+			this.cboFeeds.Width = this.ClientSize.Width;
+			this.txtStatus.Width = this.ClientSize.Width;
+			this.txtStatus.Top = this.ClientSize.Height - this.txtStatus.Height;
+			this.txtTooltip.Height = System.Convert.ToInt32(System.Convert.ToDouble(this.ClientSize.Height) * 0.194);
 			this.txtTooltip.Top = this.txtStatus.Top - this.txtTooltip.Height;
-			this.txtTooltip.Width = this.Size.Width;
+			this.txtTooltip.Width = this.ClientSize.Width;
 			this.lstvwArticles.Top = cboFeeds.Height;
 			if(config != null && config.PreviewArticle == true && config.Activation.Activation.Equals(
 				RSSReader.Classes.ActivationMode.NavigationMode))
@@ -1118,7 +1118,7 @@ namespace RSSReader.Forms
 			{
 				this.lstvwArticles.Height = this.txtStatus.Top - this.cboFeeds.Height;
 			}
-			lstvwArticles.Width = this.Size.Width;
+			lstvwArticles.Width = this.ClientSize.Width;
 		}
 
 		private void mnuFilter_Popup(object sender, System.EventArgs e)
