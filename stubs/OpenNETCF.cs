@@ -126,9 +126,7 @@ namespace OpenNETCF.Windows.Forms
 			{
 				url = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, url.Substring("\\Windows\\".Length));
 			}
-			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(url);
-			info.UseShellExecute = true;
-			System.Diagnostics.Process.Start(info);
+			RSSReader.Classes.Process.Start(url);
 		}
 	}
 

@@ -143,35 +143,39 @@ namespace RSSReader.Tests
 		{
 			foreach(Form form in ToArray())
 			{
-				if(!form.Modal || !form.Visible || m_answered.Contains(form))
+				if(form.Modal && form.Visible && !m_answered.Contains(form))
 				{
-					continue;
+					m_answered.Add(form);
+					form.BeginInvoke(new MethodInvoker(delegate { Reply(form); }));
 				}
-				m_answered.Add(form);
-				FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-				if(text == null)
-				{
-					if(Handle != null)
-					{
-						Handle(form);
-					}
-					else
-					{
-						form.Close();
-					}
-					continue;
-				}
-				Seen.Add(form.Text + ": " + text.GetValue(form));
-				Button choice = null;
-				foreach(Control c in form.Controls)
-				{
-					if(c is Button && (choice == null || c.Text == Answer))
-					{
-						choice = (Button)c;
-					}
-				}
-				choice.PerformClick();
 			}
+		}
+
+		private void Reply(Form form)
+		{
+			FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+			if(text == null)
+			{
+				if(Handle != null)
+				{
+					Handle(form);
+				}
+				else
+				{
+					form.Close();
+				}
+				return;
+			}
+			Seen.Add(form.Text + ": " + text.GetValue(form));
+			Button choice = null;
+			foreach(Control c in form.Controls)
+			{
+				if(c is Button && (choice == null || c.Text == Answer))
+				{
+					choice = (Button)c;
+				}
+			}
+			choice.PerformClick();
 		}
 
 		private static Form[] ToArray()
@@ -199,6 +203,38 @@ namespace RSSReader.Tests
 			{
 				form.Dispose();
 			}
+		}
+	}
+
+	/// <summary>
+	/// Stands in for the desktop's opener: a script named xdg-open, first on the PATH, that
+	/// notes each file it is given.
+	/// </summary>
+	public static class Opener
+	{
+		private static readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "rsstogo-opener");
+		public static readonly string Log = Path.Combine(m_strFolder, "opened.log");
+
+		static Opener()
+		{
+			Directory.CreateDirectory(m_strFolder);
+			File.WriteAllText(Path.Combine(m_strFolder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + Log + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(m_strFolder, "xdg-open")).WaitForExit();
+			Environment.SetEnvironmentVariable("PATH", m_strFolder + ":" + Environment.GetEnvironmentVariable("PATH"));
+		}
+
+		public static void Clear()
+		{
+			File.Delete(Log);
+		}
+
+		/// <summary>
+		/// Waits for the opener to be given a file, and returns the file's name.
+		/// </summary>
+		public static string Opened(Dialogs dialogs)
+		{
+			dialogs.PumpUntil(delegate { return File.Exists(Log) && File.ReadAllText(Log).EndsWith("\n"); });
+			return File.ReadAllText(Log).Trim();
 		}
 	}
 

@@ -260,6 +260,7 @@ namespace DalbeMex.RSS
 			doc.XmlResolver = null;
 			StreamReader sr = new StreamReader(RSSXmlDocument);
 			doc.Load(sr);
+			sr.Close();
 
 			if(doc.DocumentElement.Name == "rdf:RDF")
 			{

@@ -16,6 +16,14 @@ namespace RSSReader.Classes
 			System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(info.FileName, info.Arguments);
 			startInfo.UseShellExecute = info.UseShellExecute;
 			startInfo.Verb = info.Verb;
+			if(info.UseShellExecute && System.IO.Path.DirectorySeparatorChar == '/')
+			{
+				// Mono runs a document itself rather than through the shell, so the
+				// desktop's opener is started with it.
+				startInfo.FileName = "xdg-open";
+				startInfo.Arguments = "\"" + info.FileName.Replace('\\', '/') + "\"";
+				startInfo.UseShellExecute = false;
+			}
 			System.Diagnostics.Process.Start(startInfo);
 		}
 	}
