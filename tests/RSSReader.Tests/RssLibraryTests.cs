@@ -65,5 +65,98 @@ namespace RSSReader.Tests
 			e = Assert.Throws<Exception>(delegate { noRoot.LoadFromString(Write("noroot.xml", "<feed><channel/></feed>")); });
 			Assert.Equal("Unable to find root <rss> node", e.Message);
 		}
+
+		[Fact]
+		public void FeedStoreWritesReadsAndDeletesByKey()
+		{
+			string key = RSSFeedStore.CreateKey("store.test\\feed");
+			Assert.Equal("store_test_feed", key);
+			string file = RSSFeedStore.GetRootLocation() + key + ".xml";
+			File.Delete(file.Replace('\\', '/'));
+
+			Assert.Throws<FileNotFoundException>(delegate { RSSFeedStore.SetRSSData(key, "<rss/>", false); });
+			RSSFeedStore.SetRSSData(key, "<rss>long</rss>", true);
+			RSSFeedStore.SetRSSData(key, "<rss/>", false);
+			Assert.Equal("file://" + file, RSSFeedStore.GetRSSData(key));
+			Assert.Equal("<rss/>", File.ReadAllText(file));
+
+			RSSFeedStore.DeleteRSSData(key);
+			Assert.False(File.Exists(file));
+			foreach(string bad in new string[] { null, "", "a.b", "a\\b" })
+			{
+				Assert.Throws<ArgumentException>(delegate { RSSFeedStore.ValidateKey(bad); });
+			}
+			Assert.Throws<ArgumentException>(delegate { RSSFeedStore.SetRSSData("a.b", "<rss/>", true); });
+		}
+
+		[Fact]
+		public void LoadFeedsFillsEachFeedFromItsStoredDocument()
+		{
+			RssFeeds feeds = new RssFeeds();
+			foreach(string key in new string[] { "load_one", "load_two" })
+			{
+				RSSFeedStore.SetRSSData(key, Reader.Rss("Item of " + key, "Sat, 3 Jan 2004 14:15:00 GMT"), true);
+				RssFeed feed = new RssFeed();
+				feed.Key = key;
+				feed.FeedName = "Name " + key;
+				feeds.Add(feed);
+			}
+			feeds.LoadFeeds();
+
+			Assert.Equal("Item of load_one", feeds[0].Items[0].Title);
+			Assert.Equal("Item of load_two", feeds[1].Items[0].Title);
+			Assert.Equal("Name load_two", feeds[1].FeedName);
+			Assert.True(feeds.Remove(1));
+			Assert.False(feeds.Remove(1));
+			Assert.False(feeds.Remove(-1));
+		}
+
+		[Fact]
+		public void FeedAsHtmlAndSummaryLeaveTheItemsAlone()
+		{
+			string longText = new string('x', 250);
+			RssFeed feed = RssFeeds.LoadFeedFromFile(Write("html.xml", Reader.Rss("One", "Sat, 3 Jan 2004 14:15:00 GMT", "Two", "Sun, 4 Jan 2004 14:15:00 GMT")), "N", "U", "K");
+			feed.Items[1].Description = "<p>" + longText + "</p>";
+
+			Assert.Equal("<ul><p><b><a href=\"http://127.0.0.1/2\">Two</a></b><br/><table width=90% align=right><tr><td><b>Body of Two</b></td></tr></table></p><br/>"
+				+ "<p><b><a href=\"http://127.0.0.1/0\">One</a></b><br/><table width=90% align=right><tr><td><p>" + longText + "</p></td></tr></table></p><br/></ul>", feed.GetFeedAsHTML());
+			string summary = feed.GetFeedSummaryAsHTML();
+			Assert.Contains(">Body of Two...</a>", summary);
+			Assert.Contains(">" + longText.Substring(0, 200) + "...</a>", summary);
+			Assert.Equal("<p>" + longText + "</p>", feed.Items[1].Description);
+			Assert.Equal(summary, feed.GetFeedSummaryAsHTML());
+			Assert.Equal("<a href=\"http://127.0.0.1/\">Test Channel</a><br/>About tests<br/><br/><ul><li><a href=\"http://127.0.0.1/0\">One</a><br/><p>" + longText + "</p></li></ul>", feed.GetArticleAsHTML(1));
+			Assert.Equal("[Test Channel|en]", feed.GetHtmlContents(feed, "[%Title%|%Language%]", "", "", 0));
+		}
+
+		[Fact]
+		public void RemoveTagsKeepsTheTextBetweenTags()
+		{
+			Assert.Equal("a bold move", RssFeed.RemoveTags("a <b>bold</b> move"));
+			Assert.Equal("no tags", RssFeed.RemoveTags("no tags"));
+			Assert.Equal("cut ", RssFeed.RemoveTags("cut <unclosed"));
+			Assert.Equal("x ", RssFeed.RemoveTags("x <"));
+		}
+
+		[Fact]
+		public void ItemsAreKeptNewestFirstAndRemoveRefusesOutOfRange()
+		{
+			RssItems items = new RssItems();
+			foreach(int day in new int[] { 2, 5, 1, 3 })
+			{
+				RssItem item = new RssItem();
+				item.Title = day.ToString();
+				item.dtPubdate = new DateTime(2004, 1, day);
+				items.Add(item);
+			}
+			RssItem undated = new RssItem();
+			undated.Title = "undated";
+			items.Add(undated);
+
+			Assert.Equal("5 3 2 1 undated", items[0].Title + " " + items[1].Title + " " + items[2].Title + " " + items[3].Title + " " + items[4].Title);
+			Assert.False(items.Remove(5));
+			Assert.True(items.Remove(0));
+			Assert.Equal("3", items[0].Title);
+		}
 	}
 }

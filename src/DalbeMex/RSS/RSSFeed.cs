@@ -134,10 +134,10 @@ namespace DalbeMex.RSS
 				ret += HTML.Substring(lastClosingChar,idx-lastClosingChar);
 				//find the next closing >
 				int idxClosing = HTML.IndexOf('>',idx);
-				if (idxClosing == -1) idxClosing = HTML.Length;
+				if (idxClosing == -1) idxClosing = HTML.Length - 1;
 				lastClosingChar = idxClosing+1;
 				//search for next <
-				idx = HTML.IndexOf('<',idxClosing);
+				idx = HTML.IndexOf('<',lastClosingChar);
 			}
 			//add unaffected trailer
 			ret += HTML.Substring(lastClosingChar,HTML.Length-lastClosingChar);
