@@ -92,10 +92,7 @@ namespace RSSReader.Tests
 			TextBox url = Reader.Get<TextBox>(dialog, "txtFeedURL");
 			url.Text = "http://127.0.0.1/typed";
 			Reader.Get<Button>(dialog, "btnOK").PerformClick();
-			for(int i = 0; i < 20; i++)
-			{
-				Application.DoEvents();
-			}
+			Reader.Call(dialog, "OnActivated", EventArgs.Empty);
 
 			Assert.Equal(new string[] { ": 'Feed Name' is required." }, m_dialogs.Seen.ToArray());
 			Assert.Equal("http://127.0.0.1/typed", url.Text);
