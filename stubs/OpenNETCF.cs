@@ -116,7 +116,7 @@ namespace OpenNETCF.Windows.Forms
 
 	/// <summary>
 	/// Shows a help page. The handheld's \Windows\ folder is the program's folder here, and the
-	/// page is handed to the system shell.
+	/// page is handed to the system shell through the reader's Process.
 	/// </summary>
 	public sealed class Help
 	{
