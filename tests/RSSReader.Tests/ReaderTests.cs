@@ -40,6 +40,9 @@ namespace RSSReader.Tests
 
 			File.WriteAllText(Reader.Cache + "http___127.0.0.1_first.xml", Reader.Rss("Older", Reader.Date(TimeSpan.FromDays(2)), "Newer", Reader.Date(TimeSpan.FromHours(1))));
 			Reader.SeedFeeds("First", "http://127.0.0.1/first", "Second", "http://127.0.0.1/second");
+			FeedDefs saved = new FeedDefs();
+			saved.Deserialize(Reader.Root + "FeedDefs.xml");
+			Assert.Equal(2, saved.feed.Count);
 			main = Reader.Start(m_dialogs);
 			ComboBox feeds = Reader.Get<ComboBox>(main, "cboFeeds");
 			Assert.Equal(new object[] { "First", "Second" }, new System.Collections.ArrayList(feeds.Items).ToArray());
@@ -150,6 +153,11 @@ namespace RSSReader.Tests
 				Reader.Get<MenuItem>(main, "mnuUpdateSelectedFeed").PerformClick();
 				Assert.Equal(new string[] { "Fresh", "Older" }, Reader.ListedTitles(main));
 				Assert.Contains("Fresh", File.ReadAllText(Reader.Cache + "http___127.0.0.1_" + new Uri(server.Url).Port + "_feed.xml.xml"));
+				Assert.Equal("Fresh", new FeedDef("Made", server.Url + "feed.xml").Feed.Items[0].Title);
+
+				server.Content = Reader.Rss("One line", Reader.Date(TimeSpan.FromHours(1))).Replace("\n", "");
+				Reader.Get<MenuItem>(main, "mnuUpdateSelectedFeed").PerformClick();
+				Assert.Equal(new string[] { "One line" }, Reader.ListedTitles(main));
 
 				Reader.Get<MenuItem>(main, "mnuUpdateAllFeeds").PerformClick();
 				Assert.StartsWith("Feed Download Error: The following error occurred downloading the feed 'Broken':", m_dialogs.Seen[m_dialogs.Seen.Count - 1]);
@@ -186,6 +194,7 @@ namespace RSSReader.Tests
 			string opened = Opener.Opened(m_dialogs);
 			Assert.Matches("/Cache/Article_[0-9]+\\.html$", opened);
 			Assert.Contains("<a href=\"http://127.0.0.1/0\">Story</a></p><b>Body of Story</b>", File.ReadAllText(opened));
+			Assert.Contains("<HEAD><META http-equiv=\"Content-Security-Policy\" content=\"script-src 'none'", File.ReadAllText(opened));
 
 			Opener.Clear();
 			Reader.Get<MenuItem>(main, "mnuctxArticleOpen").PerformClick();

@@ -65,9 +65,8 @@ namespace RSSReader.Tests
 		/// </summary>
 		public static void SeedFeeds(params string[] nameAndUrl)
 		{
-			File.Copy(Root + "FeedDefs_Default.xml", Root + "FeedDefs.xml", true);
+			File.Delete(Root + "FeedDefs.xml");
 			FeedDefs defs = new FeedDefs();
-			defs.feed = new System.Collections.ArrayList();
 			for(int i = 0; i < nameAndUrl.Length; i += 2)
 			{
 				FeedDef def = new FeedDef();

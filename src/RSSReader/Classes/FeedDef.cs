@@ -55,14 +55,14 @@ namespace RSSReader.Classes
 			
 			set
 			{
-				// Null or empty values leave the stored name as it was.
+				// Null or empty values are refused and leave the stored name as it was.
 				if( (value != null) && (value != ""))
 				{
 					m_strFeedName = value;
 				}
 				else
 				{
-					new Exception("Cannot assign NULL or EmtpyString to FeedName property.");
+					throw new Exception("Cannot assign NULL or EmtpyString to FeedName property.");
 				}
 			}
 		}
@@ -80,7 +80,7 @@ namespace RSSReader.Classes
 				}
 				else
 				{
-					new Exception("Cannot assign NULL or EmtpyString to FeedURL property.");
+					throw new Exception("Cannot assign NULL or EmtpyString to FeedURL property.");
 				}
 
 				// Generate the local filename
@@ -116,7 +116,7 @@ namespace RSSReader.Classes
 		{
 			m_strFeedName = FeedName;
 			m_strFeedURL = FeedURL;
-			m_strFeedFilename = "";
+			m_strFeedFilename = GenerateFeedFilename(FeedURL) + ".xml";
 		}
 
 		public void ReloadFeed(bool ForceDownload)
@@ -132,11 +132,13 @@ namespace RSSReader.Classes
 		// Now we need to download the RSS source file to our local cache
 		public void DownloadRSSDocument()
 		{
+			HttpWebResponse response = null;
+			XmlTextWriter writer = null;
 			try
             {
 				HttpWebRequest request = (HttpWebRequest) WebRequest.Create(m_strFeedURL);
 
-				HttpWebResponse response = (HttpWebResponse) request.GetResponse();
+				response = (HttpWebResponse) request.GetResponse();
 
 				if(response.StatusCode != HttpStatusCode.OK)
 				{
@@ -153,12 +155,19 @@ namespace RSSReader.Classes
 				doc.XmlResolver = null;
 				StreamReader reader = new StreamReader(objWebStream,System.Text.Encoding.UTF8,false);
 				
-				// Strip off the first line
-				reader.ReadLine();				
-				doc.Load(reader);
+				// Strip off the first line when it holds only the XML declaration (or nothing)
+				string firstLine = reader.ReadLine();
+				if(firstLine != null && firstLine.Trim() != "" && !firstLine.Trim().EndsWith("?>"))
+				{
+					doc.LoadXml(firstLine + "\n" + reader.ReadToEnd());
+				}
+				else
+				{
+					doc.Load(reader);
+				}
 				
 				// Overwrites any existing cache file for this feed.
-				XmlTextWriter writer = new XmlTextWriter(DalbeMex.RSS.RSSFeedStore.GetRootLocation() + "Cache\\" + m_strFeedFilename,System.Text.Encoding.UTF8);
+				writer = new XmlTextWriter(DalbeMex.RSS.RSSFeedStore.GetRootLocation() + "Cache\\" + m_strFeedFilename,System.Text.Encoding.UTF8);
 				doc.Save(writer);
 
 				reader.Close();
@@ -171,6 +180,12 @@ namespace RSSReader.Classes
             {
                 throw ex;
             } 
+			finally
+			{
+				// Also releases the connection and the cache file when the feed cannot be read
+				if(writer != null) writer.Close();
+				if(response != null) response.Close();
+			}
 		}
 
 		/// <summary>

@@ -15,15 +15,18 @@ namespace RSSReader.Classes
 	{
 		/// The items or detail content.
 		[XmlElement("Feed", Type=typeof(FeedDef), IsNullable=true)]
-		public ArrayList feed;
+		public ArrayList feed = new ArrayList();
 
 		//-------
 		// Serialization
 
 		public void Serialize(string Filename)
 		{
-			// Always keep one copy of backup
-			File.Copy(Filename,Filename +  ".bak", true);
+			// Always keep one copy of backup, once there is a file to copy
+			if(File.Exists(Filename))
+			{
+				File.Copy(Filename,Filename +  ".bak", true);
+			}
 
 			// Create a writer
 			XmlTextWriter writer = new XmlTextWriter(Filename, System.Text.Encoding.UTF8);
@@ -73,12 +76,11 @@ namespace RSSReader.Classes
 			doc.Load(Filename);
 
 			// Get the root node			
-			XmlNode root = doc.ChildNodes[1];
+			XmlNode root = doc.DocumentElement;
 			
 			if(root == null)
 			{
-				new Exception("XML format error.  Root node is missing.");
-				return;
+				throw new Exception("XML format error.  Root node is missing.");
 			}
 
 			FeedDef TmpDef;

@@ -693,13 +693,15 @@ namespace RSSReader.Forms
 			RSSReader.Classes.FeedDef f = (RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[FeedIndex];
 			DalbeMex.RSS.RssItem item = f.Feed.Items[((ListViewDataItem)lstvwArticles.Items[ArticleIndex]).DataIndex];
 						
-			string outString = "<HTML><BODY><font face=arial><p><a href=\"" + HtmlEncode(item.Link) + "\">" + HtmlEncode(item.Title) + "</a></p>" + item.Description + "</font></HTML></BODY>" ;
+			// The description stays HTML; the page's policy keeps any script in it from running.
+			string outString = "<HTML><HEAD><META http-equiv=\"Content-Security-Policy\" content=\"script-src 'none'; object-src 'none'\"></HEAD><BODY><font face=arial><p><a href=\"" + HtmlEncode(item.Link) + "\">" + HtmlEncode(item.Title) + "</a></p>" + item.Description + "</font></HTML></BODY>" ;
 			string fileName = RSSFeedStore.GetRootLocation() + "Cache\\Article_" + DateTime.Now.Ticks.ToString() + ".html";
 			try
 			{
-				StreamWriter sw = File.CreateText(fileName);
-				sw.Write(outString);
-				sw.Close();
+				using(StreamWriter sw = File.CreateText(fileName))
+				{
+					sw.Write(outString);
+				}
 			}
 			catch(Exception exc)
 			{
