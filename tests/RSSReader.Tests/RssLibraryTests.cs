@@ -64,6 +64,10 @@ namespace RSSReader.Tests
 			RssFeed noRoot = new RssFeed();
 			e = Assert.Throws<Exception>(delegate { noRoot.LoadFromString(Write("noroot.xml", "<feed><channel/></feed>")); });
 			Assert.Equal("Unable to find root <rss> node", e.Message);
+
+			string broken = Write("broken.xml", "<rss><channel>");
+			Assert.Throws<System.Xml.XmlException>(delegate { new RssFeed().LoadFromString(broken); });
+			Write("broken.xml", Reader.Rss());
 		}
 
 		[Fact]
@@ -118,15 +122,18 @@ namespace RSSReader.Tests
 			RssFeed feed = RssFeeds.LoadFeedFromFile(Write("html.xml", Reader.Rss("One", "Sat, 3 Jan 2004 14:15:00 GMT", "Two", "Sun, 4 Jan 2004 14:15:00 GMT")), "N", "U", "K");
 			feed.Items[1].Description = "<p>" + longText + "</p>";
 
-			Assert.Equal("<ul><p><b><a href=\"http://127.0.0.1/2\">Two</a></b><br/><table width=90% align=right><tr><td><b>Body of Two</b></td></tr></table></p><br/>"
-				+ "<p><b><a href=\"http://127.0.0.1/0\">One</a></b><br/><table width=90% align=right><tr><td><p>" + longText + "</p></td></tr></table></p><br/></ul>", feed.GetFeedAsHTML());
+			Assert.Equal("<ul><p><b><a href=\"http://127.0.0.1/2\">Two</a></b><br/><table width=90% align=right><tr><td>&lt;b&gt;Body of Two&lt;/b&gt;</td></tr></table></p><br/>"
+				+ "<p><b><a href=\"http://127.0.0.1/0\">One</a></b><br/><table width=90% align=right><tr><td>&lt;p&gt;" + longText + "&lt;/p&gt;</td></tr></table></p><br/></ul>", feed.GetFeedAsHTML());
 			string summary = feed.GetFeedSummaryAsHTML();
 			Assert.Contains(">Body of Two...</a>", summary);
 			Assert.Contains(">" + longText.Substring(0, 200) + "...</a>", summary);
 			Assert.Equal("<p>" + longText + "</p>", feed.Items[1].Description);
 			Assert.Equal(summary, feed.GetFeedSummaryAsHTML());
-			Assert.Equal("<a href=\"http://127.0.0.1/\">Test Channel</a><br/>About tests<br/><br/><ul><li><a href=\"http://127.0.0.1/0\">One</a><br/><p>" + longText + "</p></li></ul>", feed.GetArticleAsHTML(1));
+			Assert.Equal("<a href=\"http://127.0.0.1/\">Test Channel</a><br/>About tests<br/><br/><ul><li><a href=\"http://127.0.0.1/0\">One</a><br/>&lt;p&gt;" + longText + "&lt;/p&gt;</li></ul>", feed.GetArticleAsHTML(1));
 			Assert.Equal("[Test Channel|en]", feed.GetHtmlContents(feed, "[%Title%|%Language%]", "", "", 0));
+
+			feed.Items[0].Description = null;
+			Assert.Contains(">...</a>", feed.GetFeedSummaryAsHTML());
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Xml;
 
 namespace DalbeMex.RSS
@@ -125,6 +126,7 @@ namespace DalbeMex.RSS
 		{
 			string ret = "";
 			int lastClosingChar = 0;
+			if (HTML == null) return ret;
 			
 			//find the first <
 			int idx = HTML.IndexOf('<');
@@ -259,8 +261,14 @@ namespace DalbeMex.RSS
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			StreamReader sr = new StreamReader(RSSXmlDocument);
-			doc.Load(sr);
-			sr.Close();
+			try
+			{
+				doc.Load(sr);
+			}
+			finally
+			{
+				sr.Close();
+			}
 
 			if(doc.DocumentElement.Name == "rdf:RDF")
 			{
@@ -361,7 +369,7 @@ namespace DalbeMex.RSS
 							case "ttl":
 								Ttl = ChannelNode.ChildNodes[j].InnerText;
 								break;
-							case "syn:updateFrequency":
+							case "syn:updatefrequency":
 								Ttl = ChannelNode.ChildNodes[j].InnerText;
 								break;
 							
@@ -534,6 +542,7 @@ namespace DalbeMex.RSS
 		/// %Copyright%, %Webmaster%, %PubDate%, %LastBuildDate%, 
 		/// %Category%, %Generator%, %Ttl%, %Rating%, %Skiphours%, 
 		/// %Skipdays%, %Skipdays%		
+		/// Every value is HTML-encoded as it is put in.
 		/// </summary>
 		/// <param name="Feed">Feed to Apply</param>
 		/// <param name="Template">Channel Template</param>
@@ -549,21 +558,21 @@ namespace DalbeMex.RSS
 			string ret = Template;
 			
 			// Channel tags
-			ret = ret.Replace("%Title%",Feed.Title==null? "":Feed.Title);
-			ret = ret.Replace("%Description%",Feed.Description==null? "":Feed.Description);
-			ret = ret.Replace("%Link%",Feed.Link==null? "":Feed.Link);
-			ret = ret.Replace("%Language%",Feed.Language==null? "":Feed.Language);
-			ret = ret.Replace("%Copyright%",Feed.Copyright==null? "":Feed.Copyright);
-			ret = ret.Replace("%Webmaster%",Feed.Webmaster==null? "":Feed.Webmaster);
-			ret = ret.Replace("%PubDate%",Feed.PubDate==null? "":Feed.PubDate);
-			ret = ret.Replace("%LastBuildDate%",Feed.LastBuildDate==null? "":Feed.LastBuildDate);
-			ret = ret.Replace("%Category%",Feed.Category==null? "":Feed.Category);
-			ret = ret.Replace("%Generator%",Feed.Generator==null? "":Feed.Generator);
-			ret = ret.Replace("%Ttl%",Feed.Ttl==null? "":Feed.Ttl);
-			ret = ret.Replace("%Rating%",Feed.Rating==null? "":Feed.Rating);
-			ret = ret.Replace("%Skiphours%",Feed.Skiphours==null? "":Feed.Skiphours);
-			ret = ret.Replace("%Skipdays%",Feed.Skipdays==null? "":Feed.Skipdays);
-			ret = ret.Replace("%Skipdays%",Feed.Skipdays==null? "":Feed.Skipdays);
+			ret = ret.Replace("%Title%",Feed.Title==null? "":WebUtility.HtmlEncode(Feed.Title));
+			ret = ret.Replace("%Description%",Feed.Description==null? "":WebUtility.HtmlEncode(Feed.Description));
+			ret = ret.Replace("%Link%",Feed.Link==null? "":WebUtility.HtmlEncode(Feed.Link));
+			ret = ret.Replace("%Language%",Feed.Language==null? "":WebUtility.HtmlEncode(Feed.Language));
+			ret = ret.Replace("%Copyright%",Feed.Copyright==null? "":WebUtility.HtmlEncode(Feed.Copyright));
+			ret = ret.Replace("%Webmaster%",Feed.Webmaster==null? "":WebUtility.HtmlEncode(Feed.Webmaster));
+			ret = ret.Replace("%PubDate%",Feed.PubDate==null? "":WebUtility.HtmlEncode(Feed.PubDate));
+			ret = ret.Replace("%LastBuildDate%",Feed.LastBuildDate==null? "":WebUtility.HtmlEncode(Feed.LastBuildDate));
+			ret = ret.Replace("%Category%",Feed.Category==null? "":WebUtility.HtmlEncode(Feed.Category));
+			ret = ret.Replace("%Generator%",Feed.Generator==null? "":WebUtility.HtmlEncode(Feed.Generator));
+			ret = ret.Replace("%Ttl%",Feed.Ttl==null? "":WebUtility.HtmlEncode(Feed.Ttl));
+			ret = ret.Replace("%Rating%",Feed.Rating==null? "":WebUtility.HtmlEncode(Feed.Rating));
+			ret = ret.Replace("%Skiphours%",Feed.Skiphours==null? "":WebUtility.HtmlEncode(Feed.Skiphours));
+			ret = ret.Replace("%Skipdays%",Feed.Skipdays==null? "":WebUtility.HtmlEncode(Feed.Skipdays));
+			ret = ret.Replace("%Skipdays%",Feed.Skipdays==null? "":WebUtility.HtmlEncode(Feed.Skipdays));
 			
 			// loop to produce rows
 			string html = "";
@@ -579,25 +588,25 @@ namespace DalbeMex.RSS
 				//Row Template
 				row = ItemPrefix;
 			
-				row = row.Replace("%Title%", Feed.Items[x].Title==null? "":Feed.Items[x].Title);
-				row = row.Replace("%Description%", Feed.Items[x].Description==null? "":Feed.Items[x].Description);
-				row = row.Replace("%Link%", Feed.Items[x].Link==null? "":Feed.Items[x].Link);
-				row = row.Replace("%Author%", Feed.Items[x].Author==null? "":Feed.Items[x].Author);
-				row = row.Replace("%Comments%", Feed.Items[x].Comments==null? "":Feed.Items[x].Comments);
-				row = row.Replace("%Pubdate%", Feed.Items[x].Pubdate==null? "":Feed.Items[x].Pubdate);
-				row = row.Replace("%Guid%", Feed.Items[x].Guid==null? "":Feed.Items[x].Guid);
+				row = row.Replace("%Title%", Feed.Items[x].Title==null? "":WebUtility.HtmlEncode(Feed.Items[x].Title));
+				row = row.Replace("%Description%", Feed.Items[x].Description==null? "":WebUtility.HtmlEncode(Feed.Items[x].Description));
+				row = row.Replace("%Link%", Feed.Items[x].Link==null? "":WebUtility.HtmlEncode(Feed.Items[x].Link));
+				row = row.Replace("%Author%", Feed.Items[x].Author==null? "":WebUtility.HtmlEncode(Feed.Items[x].Author));
+				row = row.Replace("%Comments%", Feed.Items[x].Comments==null? "":WebUtility.HtmlEncode(Feed.Items[x].Comments));
+				row = row.Replace("%Pubdate%", Feed.Items[x].Pubdate==null? "":WebUtility.HtmlEncode(Feed.Items[x].Pubdate));
+				row = row.Replace("%Guid%", Feed.Items[x].Guid==null? "":WebUtility.HtmlEncode(Feed.Items[x].Guid));
 				
 				html += row;
 
 				row = ItemSuffix;
 						
-				row = row.Replace("%Title%", Feed.Items[x].Title==null? "":Feed.Items[x].Title);
-				row = row.Replace("%Description%", Feed.Items[x].Description==null? "":Feed.Items[x].Description);
-				row = row.Replace("%Link%", Feed.Items[x].Link==null? "":Feed.Items[x].Link);
-				row = row.Replace("%Author%", Feed.Items[x].Author==null? "":Feed.Items[x].Author);
-				row = row.Replace("%Comments%", Feed.Items[x].Comments==null? "":Feed.Items[x].Comments);
-				row = row.Replace("%Pubdate%", Feed.Items[x].Pubdate==null? "":Feed.Items[x].Pubdate);
-				row = row.Replace("%Guid%", Feed.Items[x].Guid==null? "":Feed.Items[x].Guid);
+				row = row.Replace("%Title%", Feed.Items[x].Title==null? "":WebUtility.HtmlEncode(Feed.Items[x].Title));
+				row = row.Replace("%Description%", Feed.Items[x].Description==null? "":WebUtility.HtmlEncode(Feed.Items[x].Description));
+				row = row.Replace("%Link%", Feed.Items[x].Link==null? "":WebUtility.HtmlEncode(Feed.Items[x].Link));
+				row = row.Replace("%Author%", Feed.Items[x].Author==null? "":WebUtility.HtmlEncode(Feed.Items[x].Author));
+				row = row.Replace("%Comments%", Feed.Items[x].Comments==null? "":WebUtility.HtmlEncode(Feed.Items[x].Comments));
+				row = row.Replace("%Pubdate%", Feed.Items[x].Pubdate==null? "":WebUtility.HtmlEncode(Feed.Items[x].Pubdate));
+				row = row.Replace("%Guid%", Feed.Items[x].Guid==null? "":WebUtility.HtmlEncode(Feed.Items[x].Guid));
 				
 				html += row;
 			}
