@@ -310,7 +310,6 @@ namespace DalbeMex.RSS
 
 					for(j=0;j < ChannelNode.ChildNodes.Count;j++)
 					{
-						ChannelNode.ChildNodes[j].Name.ToLower();
 						string field = ChannelNode.ChildNodes[j].Name.ToLower();
 						switch (field)
 						{
@@ -448,9 +447,7 @@ namespace DalbeMex.RSS
 					{
 						for(int x=0;x < RootNode.ChildNodes.Count;x++)
 						{
-							string RootNodeName = RootNode.ChildNodes[x].Name;
-							RootNodeName = String.IsInterned(RootNodeName);
-							if(Object.ReferenceEquals(RootNodeName, "item"))
+							if(RootNode.ChildNodes[x].Name == "item")
 							{
 								Items.Add(this.getRssItem(RootNode.ChildNodes[x]));
 							}
