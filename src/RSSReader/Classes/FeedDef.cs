@@ -28,7 +28,7 @@ namespace RSSReader.Classes
 			{
 				if(m_Feed == null)
 				{
-					// load the rss feed.  If the file does not exist, trigger a download first then load the feed 0
+					// load the rss feed.  If the file does not exist, trigger a download first then load the feed
 					if(!File.Exists(DalbeMex.RSS.RSSFeedStore.GetRootLocation() + "Cache\\" + m_strFeedFilename))
 					{
 						DownloadRSSDocument();
@@ -98,7 +98,7 @@ namespace RSSReader.Classes
 				// If the filename exists on disk, rename this suckah
 				if((m_strFeedFilename != null) && (m_strFeedFilename != "") && File.Exists("XML\\Feeds\\" + m_strFeedFilename))
 				{
-					File.Move("Cache\\" + m_strFeedFilename,"Cache\\" + (string)value);
+					File.Move("Cache\\" + m_strFeedFilename,"Cache\\" + value);
 				}
 				m_strFeedFilename = value; 
 			}
