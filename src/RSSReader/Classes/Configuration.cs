@@ -66,7 +66,7 @@ namespace RSSReader.Classes
 			// each construction.
 			if(FilterKey.GetValue("Day")==null)
 			{
-				FilterKey.SetValue("Day",-1,RegistryValueKind.DWord);
+				FilterKey.SetValue("Day",FilterType.All,RegistryValueKind.DWord);
 			}
 			if(FilterKey.GetValue("Read")==null)
 			{
@@ -87,8 +87,8 @@ namespace RSSReader.Classes
 			m_filterConfig.SetSerializeFlag();
 
 			ConfigKey = Registry.LocalMachine.OpenSubKey(@"Software\SolroDex\RSSToGo\Filter",true);
-			// The fallbacks match the seeded defaults: -1 for Day and 0 for Read.
-			m_filterConfig.ByDay = System.Convert.ToInt32(ConfigKey.GetValue("Day",-1));
+			// The fallbacks match the seeded defaults: all dates for Day and 0 for Read.
+			m_filterConfig.ByDay = System.Convert.ToInt32(ConfigKey.GetValue("Day",FilterType.All));
 			m_filterConfig.ByReadFlag = System.Convert.ToInt32(ConfigKey.GetValue("Read",0));
 			ConfigKey.Close();
 
@@ -230,10 +230,6 @@ namespace RSSReader.Classes
 		}
 	}
 
-}
-
-namespace RSSReader.Classes
-{
 	/// <summary>
 	/// The date filters of the article list, stored as the Filter key's "Day" value.
 	/// </summary>
