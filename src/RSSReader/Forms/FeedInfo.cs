@@ -15,7 +15,7 @@ namespace RSSReader.Forms
 		private System.Windows.Forms.ColumnHeader colField;
 		private System.Windows.Forms.ColumnHeader colValue;
 		private System.Windows.Forms.Button btnOK;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lblCaption;
 		private System.Windows.Forms.MainMenu mainMenu1;
 
 		public FeedInfo()
@@ -36,7 +36,7 @@ namespace RSSReader.Forms
 			colValue = new System.Windows.Forms.ColumnHeader();
 			btnOK = new System.Windows.Forms.Button();
 			mainMenu1 = new System.Windows.Forms.MainMenu();
-			label1 = new System.Windows.Forms.Label();
+			lblCaption = new System.Windows.Forms.Label();
 			// 
 			// lvwProperties
 			// 
@@ -65,16 +65,16 @@ namespace RSSReader.Forms
 			btnOK.Text = "OK";
 			btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			// 
-			// label1
+			// lblCaption
 			// 
-			label1.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
-			label1.Location = new System.Drawing.Point(0, 8);
-			label1.Size = new System.Drawing.Size(176, 16);
-			label1.Text = "Feed Information";
+			lblCaption.Font = new System.Drawing.Font("Tahoma", 10F, System.Drawing.FontStyle.Bold);
+			lblCaption.Location = new System.Drawing.Point(0, 8);
+			lblCaption.Size = new System.Drawing.Size(176, 16);
+			lblCaption.Text = "Feed Information";
 			// 
 			// FeedInfo
 			// 
-			this.Controls.Add(label1);
+			this.Controls.Add(lblCaption);
 			this.Controls.Add(btnOK);
 			this.Controls.Add(lvwProperties);
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));

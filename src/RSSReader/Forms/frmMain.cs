@@ -66,7 +66,7 @@ namespace RSSReader.Forms
 		private System.Windows.Forms.MenuItem mnuFilterThisWeek;
 		private System.Windows.Forms.MenuItem mnuFilterThisMonth;
 		private System.Windows.Forms.MenuItem mnuFilterAllDates;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem mnuFeedsSep3;
 		private System.Windows.Forms.MenuItem mnuFeedsOptions;
 		private System.Windows.Forms.ComboBox cboFeeds;
 		private System.Windows.Forms.MenuItem mnuFilterPast24Hours;
@@ -111,7 +111,7 @@ namespace RSSReader.Forms
 			this.mnuEditFeed = new System.Windows.Forms.MenuItem();
 			this.mnuDeleteFeed = new System.Windows.Forms.MenuItem();
 			this.mnuFeedInformation = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.mnuFeedsSep3 = new System.Windows.Forms.MenuItem();
 			this.mnuFeedsOptions = new System.Windows.Forms.MenuItem();
 			this.mnuFilter = new System.Windows.Forms.MenuItem();
 			this.mnuFilterToday = new System.Windows.Forms.MenuItem();
@@ -157,7 +157,7 @@ namespace RSSReader.Forms
 			this.mnuFeeds.MenuItems.Add(this.mnuEditFeed);
 			this.mnuFeeds.MenuItems.Add(this.mnuDeleteFeed);
 			this.mnuFeeds.MenuItems.Add(this.mnuFeedInformation);
-			this.mnuFeeds.MenuItems.Add(this.menuItem1);
+			this.mnuFeeds.MenuItems.Add(this.mnuFeedsSep3);
 			this.mnuFeeds.MenuItems.Add(this.mnuFeedsSortFeedList);
 			this.mnuFeeds.MenuItems.Add(this.mnuFeedsOptions);
 			this.mnuFeeds.Text = "Feeds";
@@ -213,9 +213,9 @@ namespace RSSReader.Forms
 			this.mnuFeedInformation.Text = "Feed Information";
 			this.mnuFeedInformation.Click += new System.EventHandler(this.mnuFeedInformation_Click);
 			// 
-			// menuItem1
+			// mnuFeedsSep3
 			// 
-			this.menuItem1.Text = "-";
+			this.mnuFeedsSep3.Text = "-";
 			// 
 			// mnuFeedsOptions
 			// 
@@ -772,7 +772,7 @@ namespace RSSReader.Forms
 			// Performs the delete feed operation.
 			if(!this.CheckRegistration()) { return; }
 			RSSReader.Classes.FeedDef f = (RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[FeedIndex];
-			DialogResult r = MessageBox.Show("Are you sure you want to delete '" + ((RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[FeedIndex]).FeedName + "' from your subscriptions?", "Confirm Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+			DialogResult r = MessageBox.Show("Are you sure you want to delete '" + f.FeedName + "' from your subscriptions?", "Confirm Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 			if(r == DialogResult.OK)
 			{
 				m_fdFeedDefs.feed[cboFeeds.SelectedIndex] = null;
@@ -816,8 +816,7 @@ namespace RSSReader.Forms
 		{
 			// Updates a feed from the internet
 			if(!this.CheckRegistration()) { return false; }
-			bool rtnVal = RetrieveRSSDocument((RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[docIndex]);
-			return rtnVal;
+			return RetrieveRSSDocument((RSSReader.Classes.FeedDef)m_fdFeedDefs.feed[docIndex]);
 		}
 		
 		private bool CheckRegistration()
@@ -967,9 +966,9 @@ namespace RSSReader.Forms
 
 		private void lstvwArticles_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			// First select uses this event, because mode is hard coded at a value of 0
+			// In tap mode, selecting an article opens it
 			this.txtTooltip.Text = "";
-			if((m_bUseArticleListChange == true) && (System.Convert.ToInt16(this.config.Activation.Activation) == 0))
+			if((m_bUseArticleListChange == true) && (this.config.Activation.Activation == RSSReader.Classes.ActivationMode.TapMode))
 			{
 				if(this.lstvwArticles.SelectedIndices.Count > 0 && this.lstvwArticles.SelectedIndices[0] != m_intLastSelectedArticle)
 				{
@@ -1107,7 +1106,7 @@ namespace RSSReader.Forms
 			this.cboFeeds.Width = this.ClientSize.Width;
 			this.txtStatus.Width = this.ClientSize.Width;
 			this.txtStatus.Top = this.ClientSize.Height - this.txtStatus.Height;
-			this.txtTooltip.Height = System.Convert.ToInt32(System.Convert.ToDouble(this.ClientSize.Height) * 0.194);
+			this.txtTooltip.Height = System.Convert.ToInt32(this.ClientSize.Height * 0.194);
 			this.txtTooltip.Top = this.txtStatus.Top - this.txtTooltip.Height;
 			this.txtTooltip.Width = this.ClientSize.Width;
 			this.lstvwArticles.Top = cboFeeds.Height;
