@@ -43,7 +43,7 @@ namespace RSSReader.Tests
 				+ "<item><title>Second</title><dc:date>2004-01-04T14:15:00+00:00</dc:date></item></rdf:RDF>");
 
 			RssFeed feed = new RssFeed();
-			feed.LoadFromString(path);
+			feed.LoadFromFile(path);
 
 			Assert.True(feed.RdfMode);
 			Assert.Equal("RDF Channel", feed.Title);
@@ -57,16 +57,16 @@ namespace RSSReader.Tests
 		public void FileWithoutRssRootOrChannelIsAnError()
 		{
 			RssFeed noChannel = new RssFeed();
-			Exception e = Assert.Throws<Exception>(delegate { noChannel.LoadFromString(Write("nochannel.xml", "<rss version=\"2.0\"><item/></rss>")); });
+			Exception e = Assert.Throws<Exception>(delegate { noChannel.LoadFromFile(Write("nochannel.xml", "<rss version=\"2.0\"><item/></rss>")); });
 			Assert.Equal("Unable to find rss <channel> node", e.Message);
 			Assert.Equal(e.Message, noChannel.ErrorMessage);
 
 			RssFeed noRoot = new RssFeed();
-			e = Assert.Throws<Exception>(delegate { noRoot.LoadFromString(Write("noroot.xml", "<feed><channel/></feed>")); });
+			e = Assert.Throws<Exception>(delegate { noRoot.LoadFromFile(Write("noroot.xml", "<feed><channel/></feed>")); });
 			Assert.Equal("Unable to find root <rss> node", e.Message);
 
 			string broken = Write("broken.xml", "<rss><channel>");
-			Assert.Throws<System.Xml.XmlException>(delegate { new RssFeed().LoadFromString(broken); });
+			Assert.Throws<System.Xml.XmlException>(delegate { new RssFeed().LoadFromFile(broken); });
 			Write("broken.xml", Reader.Rss());
 		}
 

@@ -254,7 +254,7 @@ namespace DalbeMex.RSS
 		/// Feed properties of this object.
 		/// </summary>
 		/// <param name="RSSXmlDocument">Location of the RSS/Xml File</param>
-		public void LoadFromString(string RSSXmlDocument)
+		public void LoadFromFile(string RSSXmlDocument)
 		{
 			// Open the xml document.  Use the pubDate property
 			// to determine which children are the rss items.

@@ -35,8 +35,7 @@ namespace DalbeMex.RSS
 			feed.URL = URL;
 			feed.Key = Key;
 
-			// Called with a file path, despite the method's name.
-			feed.LoadFromString(Filename);
+			feed.LoadFromFile(Filename);
 
 			return feed;
 		}
@@ -48,9 +47,9 @@ namespace DalbeMex.RSS
 				}
 		}
 
-		public void Add(RssFeed rssItem)
+		public void Add(RssFeed rssFeed)
 		{
-			List.Add(rssItem);
+			List.Add(rssFeed);
 		}
 
 		/// <summary>
@@ -59,16 +58,16 @@ namespace DalbeMex.RSS
 		/// </summary>
 		public bool Remove(int index)
 		{
-			// Check to see if there is a rssItem at the supplied index.
+			// Check to see if there is a feed at the supplied index.
 			if (index > Count - 1 || index < 0)
 				return false;
 
-			// Remove the rssItem at the specified index.
+			// Remove the feed at the specified index.
 			List.RemoveAt(index);
 			return true;
 		}
 
-		// Return a rssItem given a specific index.
+		// Return a feed given a specific index.
 		private RssFeed getItem(int Index)
 		{
 			// Throws if the index is out of range.
