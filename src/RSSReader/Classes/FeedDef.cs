@@ -172,8 +172,6 @@ namespace RSSReader.Classes
 
 				reader.Close();
 				objWebStream.Close();
-				response.Close();
-				writer.Close();
 				
 			}
             catch(Exception ex)
@@ -182,7 +180,7 @@ namespace RSSReader.Classes
             } 
 			finally
 			{
-				// Also releases the connection and the cache file when the feed cannot be read
+				// Releases the connection and the cache file, also when the feed cannot be read
 				if(writer != null) writer.Close();
 				if(response != null) response.Close();
 			}

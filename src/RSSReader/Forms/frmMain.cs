@@ -415,7 +415,6 @@ namespace RSSReader.Forms
 		private void frmMain_Load(object sender, System.EventArgs e)
 		{
 			m_fdFeedDefs = new RSSReader.Classes.FeedDefs();
-			m_fdFeedDefs.feed = new System.Collections.ArrayList();
 			if(!CheckRegistration()) { return; }
 			tmrStartupTasks.Enabled = true;
 		}
@@ -777,7 +776,6 @@ namespace RSSReader.Forms
 			{
 				m_fdFeedDefs.feed[cboFeeds.SelectedIndex] = null;
 				RSSReader.Classes.FeedDefs newDefs = new RSSReader.Classes.FeedDefs();
-				newDefs.feed = new System.Collections.ArrayList();
 				foreach(RSSReader.Classes.FeedDef fd in m_fdFeedDefs.feed)
 					if(fd != null)
 						newDefs.feed.Add(fd);
