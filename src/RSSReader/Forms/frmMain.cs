@@ -366,6 +366,7 @@ namespace RSSReader.Forms
 			// cboFeeds
 			// 
 			this.cboFeeds.ContextMenu = this.mnuContextFeed;
+			this.cboFeeds.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cboFeeds.Font = new System.Drawing.Font("Tahoma", 9F, System.Drawing.FontStyle.Bold);
 			this.cboFeeds.Size = new System.Drawing.Size(240, 22);
 			this.cboFeeds.SelectedIndexChanged += new System.EventHandler(this.cboFeeds_SelectedIndexChanged);
